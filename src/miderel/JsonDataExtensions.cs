@@ -1,0 +1,9 @@
+using LitJson;
+
+namespace miderel
+{
+    public static class JsonDataExtensions
+    {
+        public static string ValueAsString(this JsonData data) => (string)data;
+    }
+}
