@@ -66,9 +66,13 @@ public static class Program
     {
         Player.log.ForEach(line => Console.WriteLine("log: " + line));
         Player.log.Clear();
-        foreach (var o in seen.Keys.Where(o => seen[o] != Describe(o)).ToList())
+        foreach (var o in seen.Keys.ToList())
         {
-            Console.WriteLine("  " + o.name + ": " + (seen[o] = Describe(o)));
+            var state = Describe(o);
+            if (seen[o] != state)
+            {
+                Console.WriteLine("  " + o.name + ": " + (seen[o] = state));
+            }
         }
     }
 
