@@ -80,6 +80,11 @@ public class Download1 : MonoBehaviour
             processScrollNumber.text = "100%";
             Application.LoadLevel(1);
         }
+        else
+        {
+            uploadPoint = 0;
+            updownTips.SetActive(true);
+        }
     }
     IEnumerator LoadGameObjectPackedTogether()
     {

@@ -301,7 +301,7 @@ namespace UnityEngine
     }
 
     // Fetches its URL when made: file:// from disk, http through the machine's proxy setting (http_proxy).
-    public class WWW
+    public class WWW : IDisposable
     {
         public byte[] bytes;
         public string error;
@@ -335,6 +335,8 @@ namespace UnityEngine
         }
 
         public AssetBundle assetBundle => bundle ?? (bytes == null ? null : bundle = new AssetBundle(bytes));
+
+        public void Dispose() => bytes = null;
     }
 
     public enum NetworkReachability

@@ -85,20 +85,29 @@ public class DownloadTests : SceneTest
     }
 
     [Fact]
-    public void FailedFetchWritesNothingWhileTheBarClimbs()
+    public void FailedFetchWritesNothingStopsTheBarAndAsksAgain()
     {
-        using var server = Serve(Directory.CreateTempSubdirectory().FullName);
-        Scenes.Load(0);
-        Scenes.Frame();
-        Scenes.Find<Download1>().updownYes();
-        for (int i = 0; i < 40; i++)
+        using (Serve(Directory.CreateTempSubdirectory().FullName))
         {
+            Scenes.Load(0);
             Scenes.Frame();
+            Scenes.Find<Download1>().updownYes();
+            for (int i = 0; i < 40; i++)
+            {
+                Scenes.Frame();
+            }
         }
         Assert.False(File.Exists(Downloaded));
         Assert.Equal(0, Scenes.current);
-        Assert.Equal(0.8156f, Scenes.Find<Slider>().value, 4);
-        Assert.Equal("82%", Scenes.Find<Text>().text);
+        Assert.Equal(0.8f, Scenes.Find<Slider>().value);
+        Assert.Equal("80%", Scenes.Find<Text>().text);
+        Assert.True(Scenes.Find("updownTips").activeSelf);
+
+        using var server = Serve(Served);
+        Scenes.Find<Download1>().updownYes();
+        Scenes.Frame();
+        Assert.Equal(File.ReadAllBytes(Bundle), File.ReadAllBytes(Downloaded));
+        Assert.Equal(1, Scenes.current);
     }
 }
 

@@ -353,6 +353,7 @@ namespace miderel
                 clips[1] = bundle.assetBundle.LoadAsset("wudao") as AudioClip;
             }
             bundle.assetBundle.Unload(false);
+            bundle.Dispose();
         }
     }
     public class ClickmodechangeAnimation1 : MonoBehaviour
