@@ -337,7 +337,7 @@ namespace miderel
         public void ReadJsonFromTXT(string Number)
         {
             JsonData data = JsonMapper.ToObject(txt.text);
-            shuoMing.text = Base64Decode(data[Number].ValueAsString());
+            shuoMing.text = Base64Decode(data[Number].ToString());
             imagePic.overrideSprite = pic[System.Convert.ToInt32(Number) - 1];
         }
         IEnumerator LoadGameObjectPacked(string name)
