@@ -63,7 +63,7 @@ public class Download1 : MonoBehaviour
         WWW download = new WWW(InUrl);
         processScroll.value = 0;
         yield return download;
-        processScroll.value = (float)0.8;
+        processScroll.value = 0.8f;
         uploadPoint = 10;
         if (string.IsNullOrEmpty(download.error))
         {
